@@ -1,0 +1,4 @@
+// Stand-in for Unity.Collections: CoinControl imports the namespace and uses nothing of it.
+namespace Unity.Collections
+{
+}
