@@ -1,6 +1,4 @@
-using Unity.Collections;
 using Unity.Netcode;
-using UnityEngine;
 
 public class CoinControl : NetworkBehaviour
 {
