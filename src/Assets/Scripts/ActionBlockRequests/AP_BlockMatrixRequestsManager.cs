@@ -60,9 +60,9 @@ public class AP_BlockMatrixRequestsManager : NetworkBehaviour
 
     }
     [ServerRpc()]
-    public void RequestExplosionServerRpc(int blockPositionx, int blockPositionY)
+    public void RequestExplosionServerRpc(int blockPositionX, int blockPositionY)
     {
-        int2 blockPosition = new int2(blockPositionx, blockPositionY);
+        int2 blockPosition = new int2(blockPositionX, blockPositionY);
         if (IsOutOfBounds(blockPosition))
         {
             return;
@@ -187,9 +187,9 @@ public class AP_BlockMatrixRequestsManager : NetworkBehaviour
     public bool RequestEscapeBlockCheck(int2 playerPos)
     {
         List<int2> escapeBlocks = blockSystems.GetEscapeBlocks();
-        foreach (int2 block in escapeBlocks)
+        foreach (int2 escapeBlock in escapeBlocks)
         {
-            if (playerPos.Equals(block))
+            if (playerPos.Equals(escapeBlock))
             {
                 return true;
             }
