@@ -52,8 +52,7 @@ public class AP_BlockMatrixRequestsManager : NetworkBehaviour
         coinControl = FindAnyObjectByType<CoinControl>();
 
 
-        int gameCount = 0;
-        blockTileSelector = levelManager.GetLevelData().games[gameCount].rules.blockTileSelector;
+        blockTileSelector = levelManager.GetLevelData().games[0].rules.blockTileSelector;
     }
     private void AllocateBlockSystem()
     {
