@@ -12,7 +12,7 @@ public class AP_BlockMatrixRequestsManager : NetworkBehaviour
     public BlockTileSelector blockTileSelector;
     LevelDataManager levelManager;
 
-    //Converts world space position's x and y to a matrix space int2 i.e. matrix[x,y] can be returned at by the int2. int2.x = matrcix.x, int.y = maytrix.y
+    //Converts world space position's x and y to a matrix space int2 i.e. matrix[x,y] can be returned at by the int2. int2.x = matrix.x, int2.y = matrix.y
     public int2 WorldSpaceToMatrixSpace(float2 worldSpace)
     {
         return new int2(Mathf.RoundToInt(worldSpace.x - blockSystems.transform.position.x), Mathf.RoundToInt(worldSpace.y - blockSystems.transform.position.y));
